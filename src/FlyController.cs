@@ -128,7 +128,7 @@ public class FlyController : MonoBehaviour {
         }
         if (pigeon == BirdStatus.airfromhand)
         {
-            pigeonCharacter.Move(0.3f, 0f);
+            pigeonCharacter.Move(0.3f, Horizontal);
         }
         // With zero or two hands nothing is read, so creatures on the hand freeze in place until
         // one hand is seen again.
@@ -328,6 +328,7 @@ public class FlyController : MonoBehaviour {
                         pigeon = BirdStatus.airfromhand;
                         pigeonCharacter.Soar();
                         pigeonaudio.clip = pigeonfly;
+                        pigeonaudio.Play();
 						// The dragon appears only when the bird leaves the hand; nothing here
 						// hides it again, and a released bird never returns to ground.
 						dragon.SetActive(true);
@@ -338,9 +339,12 @@ public class FlyController : MonoBehaviour {
             if (butterflystat == ButterflyStatus.airfromhand)
             {
                 butterfly.rotation = Quaternion.RotateTowards(butterfly.rotation, butterflyrotation, 35.0f * Time.deltaTime);
-                // Once back the butterfly stays airfromhand, so the shown code never lets it be
-                // beckoned again.
+                // Once back it is on its flower again and can be beckoned again.
                 butterfly.position = Vector3.MoveTowards(butterfly.position, butterflyPlace, 1.0f * Time.deltaTime);
+                if (closeEnough(butterfly.position, butterflyPlace))
+                {
+                    butterflystat = ButterflyStatus.flower;
+                }
             }
         }
     }
