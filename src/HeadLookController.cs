@@ -49,7 +49,8 @@ public class HeadLookController : MonoBehaviour
 			}
 
 			Quaternion parentRotation = segment.firstTransform.parent.rotation;
-			Vector3 lookDir = Quaternion.Inverse (parentRotation) * (target - segment.lastTransform.position);
+			Quaternion parentInverse = Quaternion.Inverse (parentRotation);
+			Vector3 lookDir = parentInverse * (target - segment.lastTransform.position);
 			float lookH = AngleAbout (segment.referenceLookDir, lookDir, segment.referenceUpDir);
 			float lookV = AngleAbout (Vector3.ProjectOnPlane (lookDir, segment.referenceUpDir), lookDir, Vector3.Cross (segment.referenceUpDir, lookDir));
 
@@ -60,7 +61,7 @@ public class HeadLookController : MonoBehaviour
 			// shared equally over the chain.
 			Vector3 referenceRightDir = Vector3.Cross (segment.referenceUpDir, segment.referenceLookDir);
 			Quaternion bend = Quaternion.AngleAxis (segment.angleH, segment.referenceUpDir) * Quaternion.AngleAxis (segment.angleV, referenceRightDir);
-			Quaternion share = Quaternion.Slerp (Quaternion.identity, parentRotation * bend * Quaternion.Inverse (parentRotation), 1f / segment.chainLength);
+			Quaternion share = Quaternion.Slerp (Quaternion.identity, parentRotation * bend * parentInverse, 1f / segment.chainLength);
 			chain = segment.lastTransform;
 			for (int i = 0; i < segment.chainLength; i++) {
 				chain.rotation = share * chain.rotation;
