@@ -120,45 +120,45 @@ public class Dog : MonoBehaviour
 			FingerList list = hand.Fingers;
 			// Counts fingers that are not extended. A finger type missing from the list adds
 			// nothing.
-			int extendfinger = 0;
+			int curledfingers = 0;
 				
 			FingerList temp = list.FingerType (Finger.FingerType.TYPE_THUMB);
-			Finger finger = new Finger ();
+			Finger thumbfinger = new Finger ();
 			if (temp.Count == 1) {
-				finger = temp [0];
-				if (!finger.IsExtended)
-					extendfinger++;
+				thumbfinger = temp [0];
+				if (!thumbfinger.IsExtended)
+					curledfingers++;
 			}
 			temp = list.FingerType (Finger.FingerType.TYPE_INDEX);
 			Finger indexfinger = new Finger ();
 			if (temp.Count == 1) {
 				indexfinger = temp [0];
 				if (!indexfinger.IsExtended)
-					extendfinger++;
+					curledfingers++;
 			}
 			temp = list.FingerType (Finger.FingerType.TYPE_MIDDLE);
 			Finger middlefinger = new Finger ();
 			if (temp.Count == 1) {
 				middlefinger = temp [0];
 				if (!middlefinger.IsExtended)
-					extendfinger++;
+					curledfingers++;
 			}
 			temp = list.FingerType (Finger.FingerType.TYPE_RING);
 			Finger ringfinger = new Finger ();
 			if (temp.Count == 1) {
 				ringfinger = temp [0];
 				if (!ringfinger.IsExtended)
-					extendfinger++;
+					curledfingers++;
 			}
 			temp = list.FingerType (Finger.FingerType.TYPE_PINKY);
 			Finger pinkyfinger = new Finger ();
 			if (temp.Count == 1) {
 				pinkyfinger = temp [0];
 				if (!pinkyfinger.IsExtended)
-					extendfinger++;
+					curledfingers++;
 			}
 			// Pointing pose: the index finger is extended while at least three fingers are curled.
-			if (extendfinger >= 3 && indexfinger.IsExtended) {
+			if (curledfingers >= 3 && indexfinger.IsExtended) {
 				doganimation.PlayQueued ("Hapy Seating");
 			}
 
@@ -264,7 +264,6 @@ public class Dog : MonoBehaviour
 			if (hand.PalmNormal [1] > 0.7) {
 				Vector velocity = hand.PalmVelocity;
 				float x = velocity [0];
-				float y = velocity [1];
 				if (Mathf.Abs (x) > palmVectorSpeed) {
 					if (x > 0f && palmVectorDirction == false) {
 						if (_currentTime - palmWaveTime < palmWaveTimeDuration) {
