@@ -135,101 +135,97 @@ public class FlyController : MonoBehaviour {
         if (frame.Hands.Count == 1)
         {
 			//controlling with one hand only
-			Hand hand1 = frame.Hands[0];
-            FingerList fingers = hand1.Fingers;
-            int fingerNum = 0;
-            FingerList fingersFingerTypeofThumb = fingers.FingerType(Finger.FingerType.TYPE_THUMB);
+			Hand hand = frame.Hands[0];
+            FingerList fingers = hand.Fingers;
+            int curledFingers = 0;
+            FingerList thumbList = fingers.FingerType(Finger.FingerType.TYPE_THUMB);
             // A default finger stands in when the type is not found, so the velocity checks below
             // still have something to read.
             Finger thumb = new Finger();
-            if (fingersFingerTypeofThumb.Count == 1)
+            if (thumbList.Count == 1)
             {
-                thumb = fingersFingerTypeofThumb[0];
+                thumb = thumbList[0];
                 if (!thumb.IsExtended)
                 {
-                    fingerNum = fingerNum + 1;
+                    curledFingers = curledFingers + 1;
                 }
             }
 
-            fingers = hand1.Fingers;
-            FingerList fingersFingerTypeofIndex = fingers.FingerType(Finger.FingerType.TYPE_INDEX);
+            FingerList indexList = fingers.FingerType(Finger.FingerType.TYPE_INDEX);
             Finger index = new Finger();
-            if (fingersFingerTypeofIndex.Count == 1)
+            if (indexList.Count == 1)
             {
-                index = fingersFingerTypeofIndex[0];
+                index = indexList[0];
                 if (!index.IsExtended)
                 {
-                    fingerNum = fingerNum + 1;
+                    curledFingers = curledFingers + 1;
                 }
             }
 
-            fingers = hand1.Fingers;
-            FingerList fingersFingerTypeofMiddle = fingers.FingerType(Finger.FingerType.TYPE_MIDDLE);
+            FingerList middleList = fingers.FingerType(Finger.FingerType.TYPE_MIDDLE);
             Finger middle = new Finger();
-            if (fingersFingerTypeofMiddle.Count == 1)
+            if (middleList.Count == 1)
             {
-                middle = fingersFingerTypeofMiddle[0];
+                middle = middleList[0];
                 if (!middle.IsExtended)
                 {
-                    fingerNum = fingerNum + 1;
+                    curledFingers = curledFingers + 1;
                 }
             }
 
-            fingers = hand1.Fingers;
-            FingerList fingersFingerTypeofRing = fingers.FingerType(Finger.FingerType.TYPE_RING);
+            FingerList ringList = fingers.FingerType(Finger.FingerType.TYPE_RING);
             Finger ring = new Finger();
-            if (fingersFingerTypeofRing.Count == 1)
+            if (ringList.Count == 1)
             {
-                ring = fingersFingerTypeofRing[0];
+                ring = ringList[0];
                 if (!ring.IsExtended)
                 {
-                    fingerNum = fingerNum + 1;
+                    curledFingers = curledFingers + 1;
                 }
             }
 
-            fingers = hand1.Fingers;
-            FingerList fingersFingerTypeofPinky = fingers.FingerType(Finger.FingerType.TYPE_PINKY);
+            FingerList pinkyList = fingers.FingerType(Finger.FingerType.TYPE_PINKY);
             Finger pinky = new Finger();
-            if (fingersFingerTypeofPinky.Count == 1)
+            if (pinkyList.Count == 1)
             {
-                pinky = fingersFingerTypeofPinky[0];
+                pinky = pinkyList[0];
                 if (!pinky.IsExtended)
                 {
-                    fingerNum = fingerNum + 1;
+                    curledFingers = curledFingers + 1;
                 }
             }
             // Sum of absolute axis speeds, not the true magnitude; e.g. (100, 50, 60) gives 210,
             // which is above 200 and counts as moving.
-            if (Mathf.Sqrt(hand1.PalmVelocity.x * hand1.PalmVelocity.x) + Mathf.Sqrt(hand1.PalmVelocity.y * hand1.PalmVelocity.y) + Mathf.Sqrt(hand1.PalmVelocity.z * hand1.PalmVelocity.z) < handStableThreshold)
+            if (Mathf.Sqrt(hand.PalmVelocity.x * hand.PalmVelocity.x) + Mathf.Sqrt(hand.PalmVelocity.y * hand.PalmVelocity.y) + Mathf.Sqrt(hand.PalmVelocity.z * hand.PalmVelocity.z) < handStableThreshold)
             {
 				//detect the beckon gesture
 				//small moves with the four fingers
-				int fingersVelocity = 0;
+				int beckoningFingers = 0;
 				// The tip must move at least twice as fast vertically as the palm, so lifting the
 				// whole hand is not taken for a finger wave.
-				if (Mathf.Abs(index.TipVelocity.y) > handBeckonFingerelocity && Mathf.Abs(index.TipVelocity.y) / 2.0 > Mathf.Abs(hand1.PalmVelocity.y))
+				if (Mathf.Abs(index.TipVelocity.y) > handBeckonFingerelocity && Mathf.Abs(index.TipVelocity.y) / 2.0 > Mathf.Abs(hand.PalmVelocity.y))
 				{
-					fingersVelocity ++;
+					beckoningFingers ++;
 				}
 				
-				if (Mathf.Abs(middle.TipVelocity.y) > handBeckonFingerelocity && Mathf.Abs(middle.TipVelocity.y) / 2.0 > Mathf.Abs(hand1.PalmVelocity.y))
+				if (Mathf.Abs(middle.TipVelocity.y) > handBeckonFingerelocity && Mathf.Abs(middle.TipVelocity.y) / 2.0 > Mathf.Abs(hand.PalmVelocity.y))
 				{
-					fingersVelocity ++;
+					beckoningFingers ++;
 				}
 				
-				if (Mathf.Abs(ring.TipVelocity.y) > handBeckonFingerelocity && Mathf.Abs(ring.TipVelocity.y) / 2.0 > Mathf.Abs(hand1.PalmVelocity.y))
+				if (Mathf.Abs(ring.TipVelocity.y) > handBeckonFingerelocity && Mathf.Abs(ring.TipVelocity.y) / 2.0 > Mathf.Abs(hand.PalmVelocity.y))
 				{
-					fingersVelocity ++;
+					beckoningFingers ++;
 				}
 				
-				if (Mathf.Abs(pinky.TipVelocity.y) > handBeckonFingerelocity && Mathf.Abs(pinky.TipVelocity.y) / 2.0 > Mathf.Abs(hand1.PalmVelocity.y))
+				if (Mathf.Abs(pinky.TipVelocity.y) > handBeckonFingerelocity && Mathf.Abs(pinky.TipVelocity.y) / 2.0 > Mathf.Abs(hand.PalmVelocity.y))
 				{
-					fingersVelocity ++;
+					beckoningFingers ++;
 				}
 				
 				// Three of four fingers is enough so one badly tracked finger does not block the
 				// gesture.
-				if (fingersVelocity >= 3)
+				if (beckoningFingers >= 3)
 				{
 					//detect the move direction of the fingers
 					if (index.TipVelocity.y > 0 && middle.TipVelocity.y > 0 && ring.TipVelocity.y > 0 && pinky.TipVelocity.y > 0 && handBeckonDirction == false)
@@ -273,9 +269,9 @@ public class FlyController : MonoBehaviour {
 
                     handBeckonChange = 0;
                     // Only a palm facing downward calls a creature.
-                    if (hand1.PalmNormal.y < -0.3)
+                    if (hand.PalmNormal.y < -0.3)
                     {
-                        if (hand1.IsLeft)//starts controling the butterfly
+                        if (hand.IsLeft)//starts controling the butterfly
                         {
                             if (butterflystat == ButterflyStatus.flower)
                             {
@@ -298,9 +294,9 @@ public class FlyController : MonoBehaviour {
                 butterfly.rotation = Quaternion.RotateTowards(butterfly.rotation, butterflyrotationtarget, 40.0f * Time.deltaTime);
                 Vector3 tmpButterflyRelativePlace = new Vector3(0f, 0.1f, 0f);
                 // GrabStrength runs 0..1, so a closed fist adds 0.1 to the base 0.1 height.
-                tmpButterflyRelativePlace = tmpButterflyRelativePlace + new Vector3(0f, 0.1f, 0f) * hand1.GrabStrength;//control the height ofhe butterfly with the strength the hands grab
-                tmpButterflyRelativePlace = tmpButterflyRelativePlace + new Vector3(0f, 0.2f, 0f) * (Mathf.Abs(hand1.PalmVelocity.y) / handLeaveThreshold);//control the height of the bild with the move speed the hand moves on y axis
-                butterflyPlacetarget = Hand.transform.TransformPoint(hand1.PalmPosition.ToUnityScaled()) + tmpButterflyRelativePlace;
+                tmpButterflyRelativePlace = tmpButterflyRelativePlace + new Vector3(0f, 0.1f, 0f) * hand.GrabStrength;//control the height ofhe butterfly with the strength the hands grab
+                tmpButterflyRelativePlace = tmpButterflyRelativePlace + new Vector3(0f, 0.2f, 0f) * (Mathf.Abs(hand.PalmVelocity.y) / handLeaveThreshold);//control the height of the bild with the move speed the hand moves on y axis
+                butterflyPlacetarget = Hand.transform.TransformPoint(hand.PalmPosition.ToUnityScaled()) + tmpButterflyRelativePlace;
                 butterfly.position = Vector3.MoveTowards(butterfly.position, butterflyPlacetarget, 2f * Time.deltaTime);
             }
 
@@ -308,13 +304,13 @@ public class FlyController : MonoBehaviour {
             {
                 // The bird snaps to the palm each frame, 0.01 above it, while the butterfly only
                 // eases toward its target.
-                transform.position = Hand.transform.TransformPoint(hand1.PalmPosition.ToUnityScaled()) + (new Vector3(0, 0.01f, 0));
+                transform.position = Hand.transform.TransformPoint(hand.PalmPosition.ToUnityScaled()) + (new Vector3(0, 0.01f, 0));
             }
 
             // Negative z is a push away from the player in Leap coordinates.
-            if (hand1.PalmVelocity.z < -handLeaveThreshold)
+            if (hand.PalmVelocity.z < -handLeaveThreshold)
             {
-                if (hand1.IsLeft)
+                if (hand.IsLeft)
                 {
                     if (butterflystat == ButterflyStatus.airtohand)
                     {
@@ -351,8 +347,7 @@ public class FlyController : MonoBehaviour {
 
     Vector2 Vector3toVector2(Vector3 vector3)
     {
-        Vector2 vector2 = new Vector2(vector3.x, vector3.z);
-        return vector2;
+        return new Vector2(vector3.x, vector3.z);
     }
 
     bool closeEnough(Vector3 firstPoint, Vector3 secondPoint)
