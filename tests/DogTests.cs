@@ -6,14 +6,14 @@ public class DogTests
 	// One-hand frames whose fingertips flip z direction, from -z, with the palm normal's z given.
 	static string[] Flips (int normalZ, int count) => Enumerable.Range (0, count).Select (i => "right normal=0,0," + normalZ + " tips=0,0," + (i % 2 == 0 ? -100 : 100)).ToArray ();
 
-	[Fact] // D1, D2
+	[Fact]
 	public void BeckonDown_RestsThenSleeps_QueuingEachStatusLoop ()
 	{
 		string output = Play.Scene ("dog", Flips (1, 6).Append ("x1").ToArray ());
 		Assert.Matches ("(?s)^1: playing none queued Hapy Standing\nDown\n.*queued Winded\nDown\n.*playing Go To Sleep.*queued Sleeping", output);
 	}
 
-	[Fact] // D3
+	[Fact]
 	public void BeckonUp_WakesThenStands ()
 	{
 		string output = Play.Scene ("dog", Flips (1, 6).Concat (Flips (-1, 6)).Append ("x1").ToArray ());
@@ -42,7 +42,7 @@ public class DogTests
 		Assert.Equal ("Winded", Host.doganimation.queued);
 	}
 
-	[Fact] // D4, once in a sustained push and again only after 0.2 s without one
+	[Fact] // once in a sustained push and again only after 0.2 s without one
 	public void FastPush_Jumps_OncePerPush ()
 	{
 		Play.Scene ("dog", "x13", "right velocity=0,0,-600");
@@ -54,7 +54,7 @@ public class DogTests
 		Assert.Equal ("Jumping", Host.doganimation.playing);
 	}
 
-	[Fact] // D5, at most once in 0.5 s
+	[Fact] // at most once in 0.5 s
 	public void UpwardTap_HitsOnTheHandsSide_AtMostOnceInHalfASecond ()
 	{
 		Assert.Contains ("Tap", Play.Scene ("dog", "x31", "right velocity=0,300,0"));
@@ -65,7 +65,7 @@ public class DogTests
 		Assert.Equal ("Hit Left", Host.doganimation.playing);
 	}
 
-	[Fact] // D6
+	[Fact]
 	public void PointingWithThreeFingersCurled_Sits ()
 	{
 		Play.Scene ("dog", "right extended=11100");
@@ -74,14 +74,14 @@ public class DogTests
 		Assert.Equal ("Hapy Seating", Host.doganimation.queued);
 	}
 
-	[Fact] // D7
+	[Fact]
 	public void TwoHands_AttackWithTwoPaws ()
 	{
 		Play.Scene ("dog", "left right");
 		Assert.Equal ("Attack Two Paw", Host.doganimation.playing);
 	}
 
-	[Fact] // D8
+	[Fact]
 	public void EyeMissingEverything_WithNoHand_HitsBack ()
 	{
 		Play.Scene ("dog", "x1", "eye=0.5,0.5,0 right");
@@ -90,7 +90,7 @@ public class DogTests
 		Assert.Equal ("Hit Back", Host.doganimation.playing);
 	}
 
-	[Theory] // D9, F5
+	[Theory]
 	[InlineData ("dog")]
 	[InlineData ("fly")]
 	public void Escape_Quits (string scene)

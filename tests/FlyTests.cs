@@ -8,7 +8,7 @@ public class FlyTests
 	// beckon ended.
 	static string[] Beckon (string hand, string palmNormal) => new[] { 100, -100, 100, -100 }.Select (tip => hand + " palm=0,200,0 normal=" + palmNormal + " tips=0," + tip + ",0").ToArray ();
 
-	[Fact] // F1
+	[Fact]
 	public void RightBeckonPalmDown_BringsThePigeonOntoThePalm ()
 	{
 		Play.Scene ("fly", Beckon ("right", "0,-1,0"));
@@ -24,7 +24,7 @@ public class FlyTests
 		Assert.Contains ("bird 0.50,0.00,1.00", Host.State ());
 	}
 
-	[Fact] // F2
+	[Fact]
 	public void RightPush_SendsThePigeonOff_Turning ()
 	{
 		Play.Scene ("fly", Beckon ("right", "0,-1,0").Append ("right palm=100,200,0 velocity=0,0,-600").ToArray ());
@@ -34,7 +34,7 @@ public class FlyTests
 		Assert.True (Vector3.Dot (Vector3.forward, Host.bird.forward) < 0.99f);
 	}
 
-	[Fact] // F3, higher with grab strength
+	[Fact] // higher with grab strength
 	public void LeftBeckonPalmDown_BringsTheButterflyAboveThePalm ()
 	{
 		Play.Scene ("fly", Beckon ("left", "0,-1,0").Append ("x60 left palm=0,200,0").ToArray ());
@@ -44,7 +44,7 @@ public class FlyTests
 		Assert.Contains ("butterfly 0.00,1.40,0.20", Host.State ());
 	}
 
-	[Fact] // F4
+	[Fact]
 	public void LeftPush_SendsTheButterflyHome_WhereItCanBeBeckonedAgain ()
 	{
 		Play.Scene ("fly", Beckon ("left", "0,-1,0").Concat (new[] { "x20 left palm=0,200,0", "left palm=0,200,0 velocity=0,0,-600", "x90 left palm=0,200,0" }).ToArray ());

@@ -5,7 +5,7 @@ public class HeadLookTests
 {
 	static float Turn (Quaternion rotation) => Quaternion.Angle (Quaternion.identity, rotation);
 
-	[Fact] // H1
+	[Fact]
 	public void Cursor_SitsAboveTheGroundUnderTheMouse_AsTheHeadsTarget ()
 	{
 		Play.Scene ("headlook", "mouse=320,0");
@@ -22,7 +22,7 @@ public class HeadLookTests
 		Assert.Contains ("cursor 0.00,2.00,-1.23", Host.State ());
 	}
 
-	[Fact] // H2
+	[Fact]
 	public void HeadAndSpine_TurnSmoothlyTowardTheCursor_TheSpineLessAndPastItsThresholdOnly ()
 	{
 		Play.Scene ("headlook", "x120 mouse=325,100");

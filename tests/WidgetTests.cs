@@ -27,7 +27,7 @@ public class WidgetTests
 		public override float GetCurrentData () => level;
 	}
 
-	[Fact] // W1
+	[Fact]
 	public void Widget_IsRegistered_GivenValues_AndUnregistered ()
 	{
 		Volume volume = new Volume { level = 0.3f };
